@@ -19,7 +19,7 @@ public class AIHorse : MonoBehaviour
    
     void Start()
     {
-        if (GameModes.mode != GameModes.Modes.SinglePlayer)
+        if (GameModes.mode != GameModes.Mode.SinglePlayer)
         {
             // Outside single player the whole rig is removed, so this object must sit two levels
             // below the rig's root.

@@ -21,7 +21,7 @@ public class FinishGame : MonoBehaviour
     void Start()
     {
         // Lap counting only runs in single player.
-        if (GameModes.mode != GameModes.Modes.SinglePlayer)
+        if (GameModes.mode != GameModes.Mode.SinglePlayer)
         {
             Destroy(gameObject);
             return;
