@@ -193,10 +193,12 @@ public class SpeedRacing : MonoBehaviour
 
         if (other.CompareTag(tagObstacle))
         {
+            slow = true;
         }
         else
         if (other.CompareTag(tagSlowSpedTrigger))
         {
+            interSlowTrigger = true;
         }
         else
         if (other.CompareTag(tagInclineLeft))
@@ -215,11 +217,12 @@ public class SpeedRacing : MonoBehaviour
     {
         if (other.CompareTag(tagObstacle))
         {
-           
+            slow = false;
         }
         else
         if (other.CompareTag(tagSlowSpedTrigger))
         {
+            interSlowTrigger = false;
         }
         else
         if (other.CompareTag(tagInclineLeft))
