@@ -60,6 +60,7 @@ public class Tutorial : MonoBehaviour {
 
 		if (disableTutorial) {
 			blinking.enabled = false;
+			enabled = false;
 			return;
 		}
 
