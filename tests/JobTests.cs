@@ -30,6 +30,17 @@ public class JobTests
     }
 
     /// <summary>
+    /// A race in which no racer moves, so only the bots' speed decisions change their speed.
+    /// </summary>
+    internal static Scene Still()
+    {
+        var s = Race();
+        foreach (var rig in s.bots.Append(s.player))
+            rig.road.enabled = false;
+        return s;
+    }
+
+    /// <summary>
     /// Moves the trigger off the racer for a while, then back onto it for one frame.
     /// </summary>
     internal static void Hit(Collider trigger, Vector3 at, float away = 0.6f)
@@ -111,10 +122,8 @@ public class JobTests
     [Fact]
     public void BotsChangeSpeedAndJumpObstacles()
     {
-        var s = Race();
+        var s = Still();
         var bot = s.bots[1];
-        foreach (var rig in s.bots.Append(s.player))
-            rig.road.enabled = false;
         bot.road.speed = 100;
         Host.Run(4);
         Assert.Equal(14, bot.road.speed);

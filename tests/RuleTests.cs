@@ -118,10 +118,8 @@ public class RuleTests
     [Fact]
     public void BotSpeedStaysWithinItsBounds()
     {
-        var s = Race();
+        var s = Still();
         var bot = s.bots[1];
-        foreach (var rig in s.bots.Append(s.player))
-            rig.road.enabled = false;
         bot.road.speed = -50;
         bot.road.countMetres = 1000;
         Host.Run(4);

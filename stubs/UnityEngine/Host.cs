@@ -44,12 +44,13 @@ namespace UnityEngine
         public static void Step()
         {
             Time.deltaTime = Time.fixedDeltaTime;
-            foreach (var b in Live())
+            var live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            foreach (var b in live)
                 if (!b.started && IsLive(b)) { b.started = true; Send(b, "Start"); }
-            foreach (var b in Live())
+            foreach (var b in live)
                 if (IsLive(b)) Send(b, "FixedUpdate");
             Triggers();
-            foreach (var b in Live())
+            foreach (var b in live)
                 if (IsLive(b)) Send(b, "Update");
             foreach (var call in invokes.Where(i => i.time <= Time.time).ToList())
             {
@@ -65,8 +66,6 @@ namespace UnityEngine
         static bool IsDestroyed(Transform t) => t != null && (t.gameObject.destroyed || IsDestroyed(t.parent));
 
         static bool IsLive(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
-
-        static List<MonoBehaviour> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
         static void Triggers()
         {
