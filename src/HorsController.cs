@@ -44,7 +44,7 @@ public class HorsController : MonoBehaviour
 
 		// Work with first touch
 		if (isMultitouch && Input.touchCount > 0) {
-			if (Input.touchCount == 2) {
+			if (Input.touchCount >= 2) {
 				Touch t0 = Input.GetTouch (0);
 				Touch t1 = Input.GetTouch (1);
 
@@ -55,7 +55,7 @@ public class HorsController : MonoBehaviour
 
 				if (o0 && !o1) {
 					touch0 = t1;
-				} else if (!o0 && o1) {
+				} else if (!o0) {
 					touch0 = t0;
 				} else if (o0 && o1) {
 					return;

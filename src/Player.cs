@@ -53,6 +53,7 @@ public class Player : MonoBehaviour
             if (lastTimeDust > dustime)
             {
                 lastTimeDust = 0;
+                isDustTime = false;
                 dust.SetActive(false);
             }
         }
@@ -90,6 +91,7 @@ public class Player : MonoBehaviour
                 heart.SetHealth(health);
                 dust.SetActive(true);
                 isDustTime = true;
+                lastTimeDust = 0;
 				hitSound.Play();
 				if (!fail)
 				{

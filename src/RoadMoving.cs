@@ -105,12 +105,12 @@ public class RoadMoving : MonoBehaviour {
         {
             case SpeedRacing.TypeObstacle.Bot:
                 transform.position = lastPosition;
-                speedRacing.roadMoving.speed -= 1;
+                speedRacing.roadMoving.speed = Mathf.MoveTowards(speedRacing.roadMoving.speed, 0, 1);
                 break;
 
             case SpeedRacing.TypeObstacle.Player:
                 transform.position = lastPosition;
-                speedRacing.roadMoving.speed -= 1;
+                speedRacing.roadMoving.speed = Mathf.MoveTowards(speedRacing.roadMoving.speed, 0, 1);
                 break;
         }
 

@@ -160,6 +160,8 @@ public class JobTests
         Host.Step();
         Assert.Equal(before, road.transform.position);
         Assert.True(road.speed < 5);
+        Host.Run(1.5f);
+        Assert.InRange(road.speed, 0, 5);
 
         road.enabled = false;
         bot.transform.position = road.transform.position - road.transform.forward * 4;

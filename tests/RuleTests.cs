@@ -45,6 +45,15 @@ public class RuleTests
         s.Button(true);
         s.Swipe(-200, 0);
         Assert.False(side.GetBool("Left"));
+
+        // With more fingers off the UI, the first one steers.
+        s.Button(false);
+        foreach (var (phase, dx) in new[] { (TouchPhase.Began, 0), (TouchPhase.Moved, -200) })
+        {
+            Input.touches = new[] { new Touch { phase = phase, position = new Vector2(500 + dx, 400) }, new Touch { fingerId = 1 }, new Touch { fingerId = 2 } };
+            Host.Step();
+        }
+        Assert.True(side.GetBool("Right"));
     }
 
     [Fact]
