@@ -164,12 +164,14 @@ public class JobTests
         Assert.InRange(road.speed, 0, 5);
 
         road.enabled = false;
+        s.bots[0].speed.enabled = false;
+        bot.speed = 10;
         bot.transform.position = road.transform.position - road.transform.forward * 4;
         bot.enabled = true;
         before = bot.transform.position;
         Host.Step();
         Assert.Equal(before, bot.transform.position);
-        Assert.True(bot.speed < 5);
+        Assert.Equal(9, bot.speed);
     }
 
     [Fact]
