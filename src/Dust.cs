@@ -35,7 +35,7 @@ public class Dust : MonoBehaviour
     {
         if (listDust.Count == 0)
         {
-            GameObject goGust = (GameObject)Instantiate(goDust);
+            GameObject goGust = Instantiate(goDust);
             listDust.Add(goGust);
             
             return goGust;
@@ -48,7 +48,7 @@ public class Dust : MonoBehaviour
                     return item;
             }
 
-            GameObject goGust = (GameObject)Instantiate(goDust);
+            GameObject goGust = Instantiate(goDust);
             listDust.Add(goGust);
             return goGust;
         }

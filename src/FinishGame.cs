@@ -51,7 +51,7 @@ public class FinishGame : MonoBehaviour
 
                     if (maxin >= maxLap)
                     {
-                        var win = item.goPlayer.CompareTag(tagPlayer) ? true : false;
+                        var win = item.goPlayer.CompareTag(tagPlayer);
                         GameMenu.Instance.OnEnd(win,-1, 0);
                         return;
                     }

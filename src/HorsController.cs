@@ -37,7 +37,6 @@ public class HorsController : MonoBehaviour
             {
                 lastTimeJumping = 0;
                 m_Jump = isJumping = false;
-                isJumping = false;
                 m_Character.Jump(false);
             }
         }
@@ -91,7 +90,7 @@ public class HorsController : MonoBehaviour
 
 	void InputController(Touch touch0){
 		// Offset is measured from where the touch began, not from the last frame.
-		dp = (Vector3)(touch0.position - firstTouch);
+		dp = touch0.position - firstTouch;
 		float xx = Mathf.Abs (dp.x);
 		float yy = Mathf.Abs (dp.y);
 		bool vx, vy;
