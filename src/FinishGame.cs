@@ -39,17 +39,17 @@ public class FinishGame : MonoBehaviour
         {
             LapInter(other.gameObject);
 
-            var maxin = 0;
+            var highestLap = 0;
 
             // Only racers whose lap reaches the highest seen so far are checked; the first at
             // maxLap ends the race, won only if that racer is the player.
             foreach (var item in listDatPlayer)
             {
-                if (item.lap >= maxin)
+                if (item.lap >= highestLap)
                 {
-                    maxin = item.lap;
+                    highestLap = item.lap;
 
-                    if (maxin >= maxLap)
+                    if (highestLap >= maxLap)
                     {
                         var win = item.goPlayer.CompareTag(tagPlayer);
                         GameMenu.Instance.OnEnd(win,-1, 0);

@@ -30,7 +30,7 @@ public class SpeedRacing : MonoBehaviour
     private bool pressBtnAcceleration;
     public Vector3 deltaPositionRay = new Vector3(0, 20, 0);
     public bool showDebugRay = true;
-    private bool isBootRandomRangeSpeed;
+    private bool isBotRandomRangeSpeed;
     private float lastTime;
     private float botChangeSpeedTime;
     private Transform trPlayer;
@@ -53,7 +53,7 @@ public class SpeedRacing : MonoBehaviour
     void Start()
     {
         // A racer is a bot only if its tag matches at start.
-        isBootRandomRangeSpeed = tag == tagBot;
+        isBotRandomRangeSpeed = tag == tagBot;
         botChangeSpeedTime = Random.Range(1f, 3f);
         trPlayer = GameObject.FindGameObjectWithTag("Player").transform;
 
@@ -81,7 +81,7 @@ public class SpeedRacing : MonoBehaviour
     void Update()
     {
       
-        if (isBootRandomRangeSpeed)
+        if (isBotRandomRangeSpeed)
         {
             lastTime += Time.deltaTime;
             if (lastTime >= botChangeSpeedTime)
@@ -91,9 +91,9 @@ public class SpeedRacing : MonoBehaviour
                 float _distance = ForwardDistanceToPlayer();
                 // The int overload excludes the max, giving 1..9, so the sign flips with 4 in 9
                 // odds.
-                bool _resourse = Random.Range(1, 10) > 5;
+                bool _reverse = Random.Range(1, 10) > 5;
 
-                if (_resourse)
+                if (_reverse)
                     _distance *= -1;
 
                 // After any flip: at most 7 ahead, speed up 3.5–20; more than 10 ahead, slow
@@ -123,7 +123,7 @@ public class SpeedRacing : MonoBehaviour
 
                 // On flipped decisions in the last 400 metres of the race, the bot drops near
                 // minSpeed. With 3 laps of 1000 m, that starts past 2600 m.
-                if(_resourse && roadMoving.countMetres > finishGame.lapMetters * finishGame.maxLap - 400)
+                if(_reverse && roadMoving.countMetres > finishGame.lapMetters * finishGame.maxLap - 400)
                 {
                     roadMoving.speed = Random.Range(minSpeed, minSpeed + 15);
                     roadMoving.speed = Mathf.Clamp(roadMoving.speed, minSpeed, maxSpeed);
@@ -139,7 +139,7 @@ public class SpeedRacing : MonoBehaviour
             roadMoving.speed = Mathf.MoveTowards(roadMoving.speed, maxSpeed, Time.deltaTime * speedIncPerSecond);
         }
         else
-        if(!isBootRandomRangeSpeed)
+        if(!isBotRandomRangeSpeed)
         {
             roadMoving.speed = Mathf.MoveTowards(roadMoving.speed, minSpeed, Time.deltaTime * speedDecPerSecond);
         }
