@@ -76,8 +76,7 @@ public class RoadMoving : MonoBehaviour {
 
         if (chack)
         {
-            Vector3 curPos = transform.position;
-            countMetres += Vector3.Distance(firstPos, curPos);
+            countMetres += Vector3.Distance(firstPos, transform.position);
             firstPos = transform.position;
         }
         
